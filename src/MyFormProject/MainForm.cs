@@ -97,11 +97,10 @@ namespace MyFormProject {
       void eventoAbrir(object sender, System.EventArgs e) {
       
          openFileDialog.Filter = "Archivos de imagen (*.jpg)|*.jpg";
-         openFileDialog.ShowDialog();
          
-         // The file name stays empty when the dialog is cancelled, and then the current picture is
-         // kept.
-         if (openFileDialog.FileName == "")
+         // A Cancel keeps the current picture, even when the dialog still holds the file name of an
+         // earlier opening.
+         if (openFileDialog.ShowDialog() != DialogResult.OK)
             return;
          
          ayuda.Dispose();
