@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using MyFormProject;
 using Xunit;
 
 namespace MyFormProject.Tests {
