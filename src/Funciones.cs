@@ -67,6 +67,7 @@ internal class Funciones {
       
          gFondo   = Graphics.FromImage(fondo);
          gFondo.DrawImage(imagen, 0, 0, ladoCuadrado, ladoCuadrado);
+         gFondo.Dispose();
 
          // Each call starts from the solved order and drops any earlier shuffle.
          posiciones   = new int[num*num];
@@ -105,6 +106,7 @@ internal class Funciones {
 
                 gFondo.DrawLine(negro, anchoCelda-1, 0, anchoCelda-1, anchoCelda-1);
                 gFondo.DrawLine(negro, 0, anchoCelda-1, anchoCelda-1, anchoCelda-1);
+                gFondo.Dispose();
 
          }
 
@@ -112,6 +114,10 @@ internal class Funciones {
               gFondo = Graphics.FromImage(celdas[numero*numero-1]);
               SolidBrush pincel = new SolidBrush(Color.Black);
               gFondo.FillRectangle(pincel, new Rectangle(0, 0, anchoCelda, anchoCelda));
+              gFondo.Dispose();
+              pincel.Dispose();
+              blanco.Dispose();
+              negro.Dispose();
 
      } // fin de generar();
 

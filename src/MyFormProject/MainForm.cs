@@ -111,7 +111,8 @@ namespace MyFormProject {
          // from fondo.
          funciones.generar(celdas, ladoCuadrado, new Bitmap(openFileDialog.FileName));
          
-         InvokePaint(this, new PaintEventArgs(CreateGraphics(), Bounds));
+         using (Graphics g = CreateGraphics())
+            InvokePaint(this, new PaintEventArgs(g, Bounds));
       
       }
       
@@ -168,13 +169,15 @@ namespace MyFormProject {
 	   movimientos = 0;
 
 	   // The buffer must match the new board side, otherwise tiles past the old size are cut off.
+	   buffer.Dispose();
 	   buffer = new Bitmap(ladoCuadrado, ladoCuadrado);
       
 	   funciones.generar(celdas, ladoCuadrado, imagen);
       
 	   Width  = ladoCuadrado;
       Height = ladoCuadrado+120;
-	   InvokePaint(this, new PaintEventArgs(CreateGraphics(), Bounds));
+	   using (Graphics g = CreateGraphics())
+	      InvokePaint(this, new PaintEventArgs(g, Bounds));
       }
       
       void eventoNuevo(object sender, System.EventArgs e) {
@@ -354,6 +357,7 @@ namespace MyFormProject {
             // posiciones[i] is the tile shown in slot i; tile celdas*celdas-1 is the black blank.
             gBuffer.DrawImage(funciones.celdas[funciones.posiciones[i]],col*anchoCelda,
                   fila*anchoCelda);
+            gBuffer.Dispose();
          } // fin del for
          
          imagenMovimientos(ev.Graphics);
@@ -370,6 +374,7 @@ namespace MyFormProject {
          Brush negro = new SolidBrush(Color.Black);
          
          g.FillRectangle(negro, new Rectangle(0, ladoCuadrado, ladoCuadrado, 200));
+         negro.Dispose();
          
          g.DrawImage(funciones.bmpMovimientos, 10, ladoCuadrado+5);
          
@@ -393,8 +398,8 @@ namespace MyFormProject {
 
          int  pos = 0;
      
-         // Click position becomes a column and a row; a click in the panel below the board gives a
-         // row past the end and is dropped by the range check.
+         // Click position becomes a column and a row; a click in the panel below the board, or right
+         // of it, gives a row or column past the end and is dropped by the range check.
          xx = ev.X/anchoCelda;
          yy = ev.Y/anchoCelda;
 
@@ -402,7 +407,7 @@ namespace MyFormProject {
 
          pos   = xx + yy * celdas;
          
-         if (pos < 0 || pos > ultima)
+         if (pos < 0 || pos > ultima || xx > celdas-1)
             return;
          
          // xx > 0 keeps a tile at the left edge from swapping with the blank at the end of the row
@@ -438,7 +443,8 @@ namespace MyFormProject {
                funciones.posiciones[pos]        =  ultima;
                movimientos++;
          }
-         InvokePaint(this, new PaintEventArgs(CreateGraphics(), Bounds));
+         using (Graphics g = CreateGraphics())
+            InvokePaint(this, new PaintEventArgs(g, Bounds));
       }
 
       /// <summary>
@@ -447,15 +453,15 @@ namespace MyFormProject {
       /// </summary>
       void mezclar() {
 
-         Random r;
+         Random r = new Random();
          int    m;
         
          for (int con=0; con<celdas*30; con++) {
-            r = new Random(new Random().Next());
             m = (int) (r.NextDouble()*4);
             funciones.cambiaPosiciones(m);
             // The board is repainted after every move, so the shuffle is shown as it happens.
-            InvokePaint(this, new PaintEventArgs(CreateGraphics(), Bounds));
+            using (Graphics g = CreateGraphics())
+               InvokePaint(this, new PaintEventArgs(g, Bounds));
          }
 
       }

@@ -194,6 +194,12 @@ namespace MyFormProject.Tests {
          Clic(10, 2*75+10);
          Assert.Equal(15, funciones.posiciones[8]);
          Assert.Equal(1, Campo("movimientos"));
+
+         // Right of the board, on the row of a blank at its end: a wider window leaves such a strip.
+         PonerVacio(11);
+         Clic(4*75+10, 2*75+10);
+         Assert.Equal(15, funciones.posiciones[11]);
+         Assert.Equal(1, Campo("movimientos"));
       }
    }
 }
