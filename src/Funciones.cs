@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Resources;
 
 
-using MyFormProject;
 using System.Globalization;
 
 /// <summary>
@@ -44,7 +43,7 @@ internal class Funciones {
         fondo = new Bitmap(ladoCuadrado, ladoCuadrado);
         
             
-        int  i, filaaa, colll;
+        int  i, fila, col;
 
         if (imagen == null ) {
             imagen = (Bitmap) rm.GetObject("foto1", CultureInfo.CurrentCulture);
@@ -74,17 +73,17 @@ internal class Funciones {
          celdas = new Bitmap[num*num];
          anchoCelda = ladoCuadrado/num;        
          
-         colll = -1;
-         filaaa = 0;
+         col = -1;
+         fila = 0;
 
          for (i=0; i< numero*numero; i++) {
             posiciones[i] = i;
             celdas[i]      = new Bitmap(anchoCelda, anchoCelda);
             // Same column and row stepping as in drawing: col begins at -1 and wraps after
             // numero-1.
-            if (colll++ == numero-1) {
-               colll = 0;
-               filaaa++;
+            if (col++ == numero-1) {
+               col = 0;
+               fila++;
             }
             gFondo   = Graphics.FromImage(celdas[i]);
                gFondo.DrawImage(fondo, 
@@ -92,8 +91,8 @@ internal class Funciones {
             0, 
                anchoCelda, 
                anchoCelda), 
-            new Rectangle(anchoCelda*colll, 
-               anchoCelda*filaaa, 
+            new Rectangle(anchoCelda*col, 
+               anchoCelda*fila, 
                anchoCelda, 
                anchoCelda),
                GraphicsUnit.Pixel);
@@ -135,7 +134,7 @@ internal class Funciones {
    for (yy = 0; yy < numero; yy++) {
    for (xx = 0; xx < numero; xx++)
      if (posiciones[xx+yy*numero] == ultimo)  {
-       lugarVacio  = (int) xx+yy*numero;
+       lugarVacio  = xx+yy*numero;
        termina = true;
        break;
      }
