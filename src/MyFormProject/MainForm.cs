@@ -35,22 +35,22 @@ namespace MyFormProject {
       private System.Windows.Forms.MenuItem menuNuevo;
       private System.Windows.Forms.OpenFileDialog openFileDialog;
       private System.Windows.Forms.MenuItem menu44;
-      private System.Windows.Forms.MenuItem menu400;
+      private System.Windows.Forms.MenuItem menuMediano;
       private System.Windows.Forms.MenuItem menu55;
       private System.Windows.Forms.MenuItem menuAyuda;
-      private System.Windows.Forms.MenuItem menuItem3;
-      private System.Windows.Forms.MenuItem menuItem2;
-      private System.Windows.Forms.MenuItem menuItem;
-      private System.Windows.Forms.MenuItem menu500;
-      private System.Windows.Forms.MenuItem menuItem5;
+      private System.Windows.Forms.MenuItem menuFichas;
+      private System.Windows.Forms.MenuItem menuSeparador1;
+      private System.Windows.Forms.MenuItem menuConfigurar;
+      private System.Windows.Forms.MenuItem menuGrande;
+      private System.Windows.Forms.MenuItem menuSeparador3;
       private System.Windows.Forms.MenuItem menu66;
       private System.Windows.Forms.MenuItem menu33;
       private System.Windows.Forms.MenuItem menuAbrirImagen;
       private System.Windows.Forms.MainMenu mainMenu;
       private System.Windows.Forms.MenuItem menuSalir;
       private System.Windows.Forms.MenuItem menuTamano;
-      private System.Windows.Forms.MenuItem menu300;
-      private System.Windows.Forms.MenuItem menuFichas;
+      private System.Windows.Forms.MenuItem menuPequeno;
+      private System.Windows.Forms.MenuItem menuSeparador2;
       private System.Windows.Forms.MenuItem menuJuego;
 
       public MainForm() {
@@ -76,9 +76,9 @@ namespace MyFormProject {
          menu55.Click    += new EventHandler(eventoCeldas);
          menu44.Click    += new EventHandler(eventoCeldas);
          menu33.Click    += new EventHandler(eventoCeldas);
-         menu300.Click      += new EventHandler(eventoCeldas);
-         menu400.Click    += new EventHandler(eventoCeldas);
-         menu500.Click    += new EventHandler(eventoCeldas);
+         menuPequeno.Click      += new EventHandler(eventoCeldas);
+         menuMediano.Click    += new EventHandler(eventoCeldas);
+         menuGrande.Click    += new EventHandler(eventoCeldas);
          menuAyuda.Click    += new EventHandler(eventoAyuda);
          menuAbrirImagen.Click += new EventHandler(eventoAbrir);
          menuSalir.Click  += new EventHandler(eventoSalir);
@@ -187,22 +187,22 @@ namespace MyFormProject {
      
       private void InitializeComponent() {
          this.menuJuego = new System.Windows.Forms.MenuItem();
-         this.menuFichas = new System.Windows.Forms.MenuItem();
-         this.menu300 = new System.Windows.Forms.MenuItem();
+         this.menuSeparador2 = new System.Windows.Forms.MenuItem();
+         this.menuPequeno = new System.Windows.Forms.MenuItem();
          this.menuTamano = new System.Windows.Forms.MenuItem();
          this.menuSalir = new System.Windows.Forms.MenuItem();
          this.mainMenu = new System.Windows.Forms.MainMenu();
          this.menuAbrirImagen = new System.Windows.Forms.MenuItem();
          this.menu33 = new System.Windows.Forms.MenuItem();
          this.menu66 = new System.Windows.Forms.MenuItem();
-         this.menuItem5 = new System.Windows.Forms.MenuItem();
-         this.menu500 = new System.Windows.Forms.MenuItem();
-         this.menuItem = new System.Windows.Forms.MenuItem();
-         this.menuItem2 = new System.Windows.Forms.MenuItem();
-         this.menuItem3 = new System.Windows.Forms.MenuItem();
+         this.menuSeparador3 = new System.Windows.Forms.MenuItem();
+         this.menuGrande = new System.Windows.Forms.MenuItem();
+         this.menuConfigurar = new System.Windows.Forms.MenuItem();
+         this.menuSeparador1 = new System.Windows.Forms.MenuItem();
+         this.menuFichas = new System.Windows.Forms.MenuItem();
          this.menuAyuda = new System.Windows.Forms.MenuItem();
          this.menu55 = new System.Windows.Forms.MenuItem();
-         this.menu400 = new System.Windows.Forms.MenuItem();
+         this.menuMediano = new System.Windows.Forms.MenuItem();
          this.menu44 = new System.Windows.Forms.MenuItem();
          this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
          this.menuNuevo = new System.Windows.Forms.MenuItem();
@@ -212,27 +212,27 @@ namespace MyFormProject {
          this.menuJuego.Index = 0;
          this.menuJuego.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                    this.menuNuevo,
-                                                                                   this.menuItem2,
+                                                                                   this.menuSeparador1,
                                                                                    this.menuSalir});
          this.menuJuego.Text = "Juego";
          // 
-         // menuFichas
+         // menuSeparador2
          // 
-         this.menuFichas.Index = 1;
-         this.menuFichas.Text = "-";
+         this.menuSeparador2.Index = 1;
+         this.menuSeparador2.Text = "-";
          // 
-         // menu300
+         // menuPequeno
          // 
-         this.menu300.Index = 0;
-         this.menu300.Text = "Pequeño";
+         this.menuPequeno.Index = 0;
+         this.menuPequeno.Text = "Pequeño";
          // 
          // menuTamano
          // 
          this.menuTamano.Index = 0;
          this.menuTamano.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-                                                                                   this.menu300,
-                                                                                   this.menu400,
-                                                                                   this.menu500});
+                                                                                   this.menuPequeno,
+                                                                                   this.menuMediano,
+                                                                                   this.menuGrande});
          this.menuTamano.Text = "Tamaño";
          // 
          // menuSalir
@@ -244,7 +244,7 @@ namespace MyFormProject {
          // 
          this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                  this.menuJuego,
-                                                                                 this.menuItem,
+                                                                                 this.menuConfigurar,
                                                                                  this.menuAyuda});
          // 
          // menuAbrirImagen
@@ -262,41 +262,41 @@ namespace MyFormProject {
          this.menu66.Index = 3;
          this.menu66.Text = "6 x 6";
          // 
-         // menuItem5
+         // menuSeparador3
          // 
-         this.menuItem5.Index = 3;
-         this.menuItem5.Text = "-";
+         this.menuSeparador3.Index = 3;
+         this.menuSeparador3.Text = "-";
          // 
-         // menu500
+         // menuGrande
          // 
-         this.menu500.Index = 2;
-         this.menu500.Text = "Grande";
+         this.menuGrande.Index = 2;
+         this.menuGrande.Text = "Grande";
          // 
-         // menuItem
+         // menuConfigurar
          // 
-         this.menuItem.Index = 1;
-         this.menuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+         this.menuConfigurar.Index = 1;
+         this.menuConfigurar.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                  this.menuTamano,
+                                                                                 this.menuSeparador2,
                                                                                  this.menuFichas,
-                                                                                 this.menuItem3,
-                                                                                 this.menuItem5,
+                                                                                 this.menuSeparador3,
                                                                                  this.menuAbrirImagen});
-         this.menuItem.Text = "Configurar";
+         this.menuConfigurar.Text = "Configurar";
          // 
-         // menuItem2
+         // menuSeparador1
          // 
-         this.menuItem2.Index = 1;
-         this.menuItem2.Text = "-";
+         this.menuSeparador1.Index = 1;
+         this.menuSeparador1.Text = "-";
          // 
-         // menuItem3
+         // menuFichas
          // 
-         this.menuItem3.Index = 2;
-         this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+         this.menuFichas.Index = 2;
+         this.menuFichas.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                   this.menu33,
                                                                                   this.menu44,
                                                                                   this.menu55,
                                                                                   this.menu66});
-         this.menuItem3.Text = "Fichas";
+         this.menuFichas.Text = "Fichas";
          // 
          // menuAyuda
          // 
@@ -308,10 +308,10 @@ namespace MyFormProject {
          this.menu55.Index = 2;
          this.menu55.Text = "5 x 5";
          // 
-         // menu400
+         // menuMediano
          // 
-         this.menu400.Index = 1;
-         this.menu400.Text = "Mediano";
+         this.menuMediano.Index = 1;
+         this.menuMediano.Text = "Mediano";
          // 
          // menu44
          // 

@@ -83,7 +83,7 @@ namespace MyFormProject.Tests {
       [Fact]
       public void Tamano_CambiaElLadoYCortaDeNuevoResuelto() {
          Clic(2*75+10, 3*75+10);
-         Pulsar("menu400");
+         Pulsar("menuMediano");
          Assert.Equal(450, Campo("ladoCuadrado"));
          Assert.Equal(450, ((Bitmap) Campo("buffer")).Width);
          Assert.Equal(112, funciones.celdas[0].Width);
