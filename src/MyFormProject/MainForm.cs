@@ -60,10 +60,8 @@ namespace MyFormProject {
          Height = ladoCuadrado+120;
 
          
-         ResourceManager rm;
-         rm          = new ResourceManager(typeof(MainForm));
          // Builds the tiles from the embedded picture, since no image is passed.
-         funciones   = new Funciones(rm, celdas, ladoCuadrado);
+         funciones   = new Funciones(new ResourceManager(typeof(MainForm)), celdas, ladoCuadrado);
          Icon        = funciones.iconoValnero;
          
          buffer      = new Bitmap(ladoCuadrado, ladoCuadrado);
@@ -368,7 +366,7 @@ namespace MyFormProject {
 
          int       posX =  20;
          string    texto = movimientos.ToString();
-         int       hecho;
+         int       digito;
          int       n;
          
          Brush negro = new SolidBrush(Color.Black);
@@ -380,8 +378,8 @@ namespace MyFormProject {
          
          // The count is drawn one digit at a time from the images 0 to 9, 25 pixels apart.
          for (n=0; n<texto.Length; n++) {
-            hecho = Convert.ToInt16(texto.Substring(n, 1));
-            g.DrawImage(funciones.numeros[hecho], posX+165, ladoCuadrado+2);
+            digito = Convert.ToInt16(texto.Substring(n, 1));
+            g.DrawImage(funciones.numeros[digito], posX+165, ladoCuadrado+2);
             posX = posX+25;
          }
          
